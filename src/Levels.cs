@@ -1,0 +1,85 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class Levels : MonoBehaviour 
+{
+	public bool Unlock;
+	public Button btn;
+	public Text LevelNo;
+	public GameObject[] Stars;
+	public GameObject CurrentLevel;
+	public GameObject LockIcon;
+	void Start () 
+	{
+		Time.timeScale = 1;
+		if (LevelManger.ins.zigzag) 
+		{
+			InitializeLevel();
+		}
+		if (LevelManger.ins.icons) 
+		{
+			InitializeIcons();
+		}
+
+	}
+	public void InitializeIcons()
+    {
+		LevelNo.text = string.Empty + gameObject.name;
+		// The object's name must be a whole number counting from 1; level 3 reads slot 2 of each
+		// list.
+		int num = int.Parse(gameObject.name);
+		btn.image.sprite = LevelManger.ins.icon[num - 1];
+		int num2 = LevelManger.ins.Stars[num - 1];
+		Unlock = LevelManger.ins.Levels[num - 1];
+		if (Unlock)
+		{
+			LockIcon.SetActive(false);
+			btn.interactable = true;
+			LevelNo.gameObject.SetActive(true);
+		}
+		if (LevelManger.ins.currentLevel == num)
+		{
+			CurrentLevel.SetActive(true);
+		}
+		// The current level shows its marker instead of stars, and the star count must not exceed
+		// the Stars array length.
+		if (LevelManger.ins.currentLevel != num)
+		{
+			for (int i = 0; i < num2; i++)
+			{
+				Stars[i].SetActive(true);
+			}
+		}
+	}
+	public void Play()
+	{
+		int LoadLevelNo = int.Parse(gameObject.name);
+		// Both keys get the chosen level number before the loading scene opens.
+		PlayerPrefs.SetInt("CurrentLevelNumber", LoadLevelNo);
+		PlayerPrefs.SetInt("Complete", LoadLevelNo);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Loading");
+	}
+	public void InitializeLevel()
+    {
+		LevelNo.text = string.Empty + gameObject.name;
+		int num = int.Parse(gameObject.name);
+		int num2 = LevelManger.ins.Stars[num - 1];
+		Unlock = LevelManger.ins.Levels[num - 1];
+		if (Unlock)
+		{
+			LockIcon.SetActive(false);
+			btn.interactable = true;
+			LevelNo.gameObject.SetActive(true);
+		}
+		if (LevelManger.ins.currentLevel == num)
+		{
+			CurrentLevel.SetActive(true);
+		}
+		if (LevelManger.ins.currentLevel != num)
+		{
+			for (int i = 0; i < num2; i++)
+			{
+				Stars[i].SetActive(true);
+			}
+		}
+	}
+}
