@@ -63,7 +63,7 @@ public class BsController : MonoBehaviour
             CivilianSit = false;
             if (colides > 3)
             {
-                _controller.LevelFailCanvas.enabled = true;
+                _controller.LevelFailCanvas.gameObject.SetActive(true);
                 // A near-zero time scale keeps play effectively stopped behind the fail canvas.
                 Time.timeScale = 0.00001f;
             }

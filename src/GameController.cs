@@ -83,10 +83,10 @@ public class GameController : MonoBehaviour
         LevelUpCanvas.gameObject.SetActive(false);
         LevelFailCanvas.gameObject.SetActive(false);
         HintWindow.SetActive(true);
-        // Text is shown in AlignText[indexLevel] but read from AlignText[indexLevel - 1], so
-        // AlignText needs indexLevel + 1 entries.
+        // The hint is read from and typed into AlignText[indexLevel], so AlignText needs
+        // indexLevel + 1 entries.
         AlignText[indexLevel].enabled = true;
-        Message = AlignText[indexLevel-1].text;
+        Message = AlignText[indexLevel].text;
         AlignText[indexLevel].text = string.Empty;
         StartCoroutine(Wait_Hint());
         StartCoroutine(Wait_Hint_Remove());
@@ -145,7 +145,7 @@ public class GameController : MonoBehaviour
     {
 
         int r = Random.Range(0, _sitCivillians.Length);
-        _sitCivillians[sitCivillianIndex].SetActive(true);
+        _sitCivillians[sitCivillianIndex++].SetActive(true);
       
     }
     /// <summary>

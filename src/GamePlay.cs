@@ -718,7 +718,7 @@ public class GamePlay : MonoBehaviour {
 					map.m_Target=car3.gameObject;
 					Levels [9].transform.FindChild ("Parking2").gameObject.SetActive (false);
 					Levels [9].transform.FindChild ("Parking3").gameObject.SetActive (true);
-					car3.GetComponent<Rigidbody> ().isKinematic = true;
+					car3.GetComponent<Rigidbody> ().isKinematic = false;
 					car3.GetComponent<RCC_CarControllerV3> ().enabled = true;
 				}
 				if (carCount == 3) {
@@ -901,6 +901,6 @@ public class GamePlay : MonoBehaviour {
 	}
 	public void Rate()
 	{
-		
+		Application.OpenURL ("https://play.google.com/store/apps/details?id=com.example.cargogame");
 	}
 }

@@ -53,8 +53,10 @@ public class Levels : MonoBehaviour
 	public void Play()
 	{
 		int LoadLevelNo = int.Parse(gameObject.name);
-		// Both keys get the chosen level number before the loading scene opens.
+		// All three keys get the chosen level number before the loading scene opens: the bus mode
+		// reads CurrentLevelNumber, the truck mode CurrentLevel and LevelManger Complete.
 		PlayerPrefs.SetInt("CurrentLevelNumber", LoadLevelNo);
+		PlayerPrefs.SetInt("CurrentLevel", LoadLevelNo);
 		PlayerPrefs.SetInt("Complete", LoadLevelNo);
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Loading");
 	}

@@ -81,6 +81,7 @@ public class MainMenu : MonoBehaviour {
 	}
 
 	public void moregames(){
+		Application.OpenURL ("https://play.google.com/store/search?q=lorletor");
 	}
 
 	public void ClosePlayPanel()
