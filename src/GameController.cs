@@ -182,7 +182,7 @@ public class GameController : MonoBehaviour
         yield return new WaitForSeconds(7);
         LevelUpCanvas.gameObject.SetActive(true);
         lavelUpScore.text = (totalScore + lavelScore).ToString();
-        PlayerPrefs.SetInt("TotalScore", totalScore + lavelScore+230);
+        PlayerPrefs.SetInt("TotalScore", totalScore + lavelScore);
         yield return new WaitForSeconds(0.5f);
         // Set after the 0.5 s wait, which would otherwise barely advance at this scale.
         Time.timeScale = 0.0001f;
@@ -193,7 +193,7 @@ public class GameController : MonoBehaviour
         yield return new WaitForSeconds(7);
         LevelUpCanvas.gameObject.SetActive(true);
         lavelUpScore.text = (totalScore + lavelScore).ToString();
-        PlayerPrefs.SetInt("TotalScore", totalScore + lavelScore + 230);
+        PlayerPrefs.SetInt("TotalScore", totalScore + lavelScore);
         yield return new WaitForSeconds(0.5f);
         Time.timeScale = 0.0001f;
     }

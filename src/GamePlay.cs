@@ -119,14 +119,9 @@ public class GamePlay : MonoBehaviour {
 			 pos2 = Levels [0].transform.FindChild ("Car2").position;
 			 rot2 = Levels [0].transform.FindChild ("Car2").rotation;
 
-			Instantiate (cars [0], pos1, rot1);
-			// car1 is whatever FindObjectOfType returns right after the first Instantiate, and
-			// car2 likewise after the second. Which car the player drives first rests on that
-			// lookup in every case below.
-			car1 = FindObjectOfType<RCC_CarControllerV3> ();
+			car1 = Instantiate (cars [0], pos1, rot1).GetComponent<RCC_CarControllerV3> ();
 			car1.GetComponent<RCC_CarControllerV3> ().enabled =true;
-			Instantiate (cars [1], pos2, rot2);
-			 car2 = FindObjectOfType<RCC_CarControllerV3> ();
+			car2 = Instantiate (cars [1], pos2, rot2).GetComponent<RCC_CarControllerV3> ();
 			if (car1) {
 				cam.SetPlayerCar(car1.gameObject);
 				map.m_Target=car1.gameObject;
@@ -153,11 +148,9 @@ public class GamePlay : MonoBehaviour {
 
 			loadedCars [0].SetActive (true);
 			loadedCars [1].SetActive (true);
-			Instantiate (cars [2], pos1, rot1);
-			 car1 = FindObjectOfType<RCC_CarControllerV3> ();
+			car1 = Instantiate (cars [2], pos1, rot1).GetComponent<RCC_CarControllerV3> ();
 			car1.GetComponent<RCC_CarControllerV3> ().enabled = true;
-			Instantiate (cars [3], pos2, rot2);
-			 car2 = FindObjectOfType<RCC_CarControllerV3> ();
+			car2 = Instantiate (cars [3], pos2, rot2).GetComponent<RCC_CarControllerV3> ();
 			if (car1) {
 				cam.SetPlayerCar(car1.gameObject);
 				map.m_Target=car1.gameObject;
@@ -192,11 +185,9 @@ public class GamePlay : MonoBehaviour {
 			 rot1 = Levels [3].transform.FindChild ("Car1").rotation;
 			 pos2 = Levels [3].transform.FindChild ("Car2").position;
 			 rot2 = Levels [3].transform.FindChild ("Car2").rotation;
-			Instantiate (cars [4], pos1, rot1);
-			car1 = FindObjectOfType<RCC_CarControllerV3> ();
+			car1 = Instantiate (cars [4], pos1, rot1).GetComponent<RCC_CarControllerV3> ();
 			car1.GetComponent<RCC_CarControllerV3> ().enabled = true;
-			Instantiate (cars [5], pos2, rot2);
-			 car2 = FindObjectOfType<RCC_CarControllerV3> ();
+			car2 = Instantiate (cars [5], pos2, rot2).GetComponent<RCC_CarControllerV3> ();
 			 car2.GetComponent<RCC_CarControllerV3> ().enabled =false;
 			// A kinematic body moves only through its transform, so the car driving on cannot push
 			// the truck.
@@ -255,11 +246,9 @@ public class GamePlay : MonoBehaviour {
 			 pos2 = Levels [5].transform.FindChild ("Car2").position;
 			 rot2 = Levels [5].transform.FindChild ("Car2").rotation;
 
-			Instantiate (cars [4], pos1, rot1);
-			car1 = FindObjectOfType<RCC_CarControllerV3> ();
+			car1 = Instantiate (cars [4], pos1, rot1).GetComponent<RCC_CarControllerV3> ();
 			car1.GetComponent<RCC_CarControllerV3> ().enabled = true;
-			Instantiate (cars [5], pos2, rot2);
-			car2 = FindObjectOfType<RCC_CarControllerV3> ();
+			car2 = Instantiate (cars [5], pos2, rot2).GetComponent<RCC_CarControllerV3> ();
 			car2.GetComponent<RCC_CarControllerV3> ().enabled =false;
 			// The waiting car stays kinematic with its controller off until Update hands it
 			// control after the first car is parked.
@@ -307,14 +296,10 @@ public class GamePlay : MonoBehaviour {
 			 rot3 = Levels [7].transform.FindChild ("Car3").rotation;
 			 pos4 = Levels [7].transform.FindChild ("Car4").position;
 			 rot4 = Levels [7].transform.FindChild ("Car4").rotation;
-			Instantiate (cars [8], pos1, rot1);
-			car1 = FindObjectOfType<RCC_CarControllerV3> ();
-			Instantiate (cars [9], pos2, rot2);
-			 car2 = FindObjectOfType<RCC_CarControllerV3> ();
-			Instantiate (cars [10], pos3, rot3);
-			 car3 = FindObjectOfType<RCC_CarControllerV3> ();
-			Instantiate (cars [11], pos4, rot4);
-			 car4 = FindObjectOfType<RCC_CarControllerV3> ();
+			car1 = Instantiate (cars [8], pos1, rot1).GetComponent<RCC_CarControllerV3> ();
+			car2 = Instantiate (cars [9], pos2, rot2).GetComponent<RCC_CarControllerV3> ();
+			car3 = Instantiate (cars [10], pos3, rot3).GetComponent<RCC_CarControllerV3> ();
+			car4 = Instantiate (cars [11], pos4, rot4).GetComponent<RCC_CarControllerV3> ();
 			car2.GetComponent<RCC_CarControllerV3> ().enabled =false;
 			car3.GetComponent<RCC_CarControllerV3> ().enabled =false;
 			car4.GetComponent<RCC_CarControllerV3> ().enabled =false;
@@ -364,15 +349,11 @@ public class GamePlay : MonoBehaviour {
 			 rot3 = loadedCars [3].transform.rotation;
 			 pos4 = loadedCars [2].transform.position;
 			 rot4 = loadedCars [2].transform.rotation;
-			Instantiate (cars [12], pos1, rot1);
-			car1 = FindObjectOfType<RCC_CarControllerV3> ();
+			car1 = Instantiate (cars [12], pos1, rot1).GetComponent<RCC_CarControllerV3> ();
 			car1.GetComponent<RCC_CarControllerV3> ().enabled = true;
-			Instantiate (cars [13], pos2, rot2);
-			 car2 = FindObjectOfType<RCC_CarControllerV3> ();
-			Instantiate (cars [14], pos3, rot3);
-			 car3 = FindObjectOfType<RCC_CarControllerV3> ();
-			Instantiate (cars [15], pos4, rot4);
-			 car4 = FindObjectOfType<RCC_CarControllerV3> ();
+			car2 = Instantiate (cars [13], pos2, rot2).GetComponent<RCC_CarControllerV3> ();
+			car3 = Instantiate (cars [14], pos3, rot3).GetComponent<RCC_CarControllerV3> ();
+			car4 = Instantiate (cars [15], pos4, rot4).GetComponent<RCC_CarControllerV3> ();
 			car2.GetComponent<RCC_CarControllerV3> ().enabled =false;
 			car3.GetComponent<RCC_CarControllerV3> ().enabled =false;
 			car4.GetComponent<RCC_CarControllerV3> ().enabled =false;
@@ -409,11 +390,9 @@ public class GamePlay : MonoBehaviour {
 			rot1 = Levels [10].transform.FindChild ("Car2").rotation;
 			pos2 = Levels [10].transform.FindChild ("Car1").position;
 			rot2 = Levels [10].transform.FindChild ("Car1").rotation;
-			Instantiate (cars [12], pos1, rot1);
-			car1 = FindObjectOfType<RCC_CarControllerV3> ();
+			car1 = Instantiate (cars [12], pos1, rot1).GetComponent<RCC_CarControllerV3> ();
 			car1.GetComponent<RCC_CarControllerV3> ().enabled = true;
-			Instantiate (cars [13], pos2, rot2);
-			car2 = FindObjectOfType<RCC_CarControllerV3> ();
+			car2 = Instantiate (cars [13], pos2, rot2).GetComponent<RCC_CarControllerV3> ();
 			car1.GetComponent<Rigidbody> ().isKinematic =false;
 			car1.GetComponent<RCC_CarControllerV3> ().enabled = true;
 			if (car1) {
@@ -578,10 +557,8 @@ public class GamePlay : MonoBehaviour {
 						rot1 = loadedCars [3].transform.rotation;
 						pos2 = loadedCars [2].transform.position;
 						rot2 = loadedCars [2].transform.rotation;
-						Instantiate (cars [3], pos1, rot1);
-						car1 = FindObjectOfType<RCC_CarControllerV3> ();
-						Instantiate (cars [2], pos2, rot2);
-						car2 = FindObjectOfType<RCC_CarControllerV3> ();
+						car1 = Instantiate (cars [3], pos1, rot1).GetComponent<RCC_CarControllerV3> ();
+						car2 = Instantiate (cars [2], pos2, rot2).GetComponent<RCC_CarControllerV3> ();
 
 						car2.GetComponent<RCC_CarControllerV3> ().enabled =false;
 						car2.GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.FreezeAll;
@@ -809,10 +786,8 @@ public class GamePlay : MonoBehaviour {
 						 pos2 = loadedCars [6].transform.position;
 						 rot2 = loadedCars [6].transform.rotation;
 
-						Instantiate (cars [16], pos1, rot1);
-						car1 = FindObjectOfType<RCC_CarControllerV3> ();
-						Instantiate (cars [12], pos2, rot2);
-						car2 = FindObjectOfType<RCC_CarControllerV3> ();
+						car1 = Instantiate (cars [16], pos1, rot1).GetComponent<RCC_CarControllerV3> ();
+						car2 = Instantiate (cars [12], pos2, rot2).GetComponent<RCC_CarControllerV3> ();
 						car2.GetComponent<Rigidbody> ().isKinematic =true;
 						car2.GetComponent<RCC_CarControllerV3> ().enabled =false;
 					}

@@ -31,8 +31,8 @@ public class GameStart : MonoBehaviour
 
     void Update()
     {
-        // GetKey is true on every held frame, so Exit runs repeatedly while Escape is held.
-        if (Input.GetKey(KeyCode.Escape))
+        // GetKeyDown is true only in the frame Escape goes down, so holding it runs Exit once.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             Exit();
         }
@@ -68,7 +68,7 @@ public class GameStart : MonoBehaviour
     {
         PlaySound();
         Application.OpenURL("https://play.google.com/store/apps/details?id=com.lorletor.creepy.clown");
-        ExitWind.SetActive(false);
+        RateWind.SetActive(false);
     }
     public void ExitNow()
     {

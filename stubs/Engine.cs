@@ -68,9 +68,9 @@ namespace UnityEngine
             o.destroyed = true;
         }
 
-        // The newest matching component on an active object.
+        // The first matching component on an active object; the engine promises no order.
         public static Object FindObjectOfType(Type type) =>
-            Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).LastOrDefault(type.IsInstanceOfType);
+            Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
     }
@@ -219,6 +219,7 @@ namespace UnityEngine
             Time.timeScale = AudioListener.volume = 1;
             AudioSource.played.Clear();
             Input.held.Clear();
+            Input.before.Clear();
         }
 
         public static void Run(float seconds)
@@ -250,6 +251,8 @@ namespace UnityEngine
             foreach (MonoBehaviour b in all)
                 if (b.started && Running(b))
                     Call(b, "Update");
+            Input.before.Clear();
+            Input.before.UnionWith(Input.held);
             foreach (Routine r in routines.ToList())
             {
                 if (!r.owner || !r.owner.gameObject.activeInHierarchy)

@@ -113,11 +113,12 @@ namespace UnityEngine
 
     public enum KeyCode { Escape }
 
-    // The keys the start holds down.
+    // The keys the start holds down, and those it held in the frame before.
     public static class Input
     {
         public static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-        public static bool GetKey(KeyCode key) => held.Contains(key);
+        internal static readonly HashSet<KeyCode> before = new HashSet<KeyCode>();
+        public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !before.Contains(key);
     }
 
     public static class Physics

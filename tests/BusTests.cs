@@ -159,7 +159,7 @@ public class BusTests : SceneTest
         Engine.Run(0.4f);
         Assert.True(game.LevelUpCanvas.gameObject.activeSelf);
         Assert.Equal("1080", game.lavelUpScore.text);
-        Assert.Equal(1310, PlayerPrefs.GetInt("TotalScore"));
+        Assert.Equal(1080, PlayerPrefs.GetInt("TotalScore"));
         Engine.Run(0.6f);
         Assert.True(Time.timeScale < 0.001f);
     }

@@ -26,6 +26,7 @@ public class MenuTests : SceneTest
         Assert.Equal(Search, Application.openedURL);
         Input.held.Add(KeyCode.Escape);
         Engine.Frame();
+        Engine.Frame();
         Input.held.Clear();
         Assert.True(menu.ExitWind.activeSelf);
         menu.ExitLater();
@@ -34,9 +35,10 @@ public class MenuTests : SceneTest
         Assert.False(menu.RateWind.activeSelf);
         Assert.True(menu.ExitWind.activeSelf);
         Application.openedURL = null;
+        menu.RateWind.SetActive(true);
         menu.RateNow();
         Assert.Equal(Store, Application.openedURL);
-        Assert.False(menu.ExitWind.activeSelf);
+        Assert.False(menu.RateWind.activeSelf);
         menu.ExitNow();
         Assert.True(Application.quitRequested);
         menu.PlayLevel();
