@@ -208,9 +208,9 @@ public class GameController : MonoBehaviour
     {
 
         // Yielding 0 and then a tiny wait takes at least two frames per character.
-        foreach (char S1 in Message.ToCharArray())
+        foreach (char letter in Message.ToCharArray())
         {
-            AlignText[indexLevel].text += S1;
+            AlignText[indexLevel].text += letter;
             yield return 0;
             yield return new WaitForSeconds(0.001f);
         }

@@ -26,25 +26,25 @@ public class Levels : MonoBehaviour
 		LevelNo.text = string.Empty + gameObject.name;
 		// The object's name must be a whole number counting from 1; level 3 reads slot 2 of each
 		// list.
-		int num = int.Parse(gameObject.name);
-		btn.image.sprite = LevelManger.ins.icon[num - 1];
-		int num2 = LevelManger.ins.Stars[num - 1];
-		Unlock = LevelManger.ins.Levels[num - 1];
+		int levelNumber = int.Parse(gameObject.name);
+		btn.image.sprite = LevelManger.ins.icon[levelNumber - 1];
+		int starCount = LevelManger.ins.Stars[levelNumber - 1];
+		Unlock = LevelManger.ins.Levels[levelNumber - 1];
 		if (Unlock)
 		{
 			LockIcon.SetActive(false);
 			btn.interactable = true;
 			LevelNo.gameObject.SetActive(true);
 		}
-		if (LevelManger.ins.currentLevel == num)
+		if (LevelManger.ins.currentLevel == levelNumber)
 		{
 			CurrentLevel.SetActive(true);
 		}
 		// The current level shows its marker instead of stars, and the star count must not exceed
 		// the Stars array length.
-		if (LevelManger.ins.currentLevel != num)
+		if (LevelManger.ins.currentLevel != levelNumber)
 		{
-			for (int i = 0; i < num2; i++)
+			for (int i = 0; i < starCount; i++)
 			{
 				Stars[i].SetActive(true);
 			}
@@ -63,22 +63,22 @@ public class Levels : MonoBehaviour
 	public void InitializeLevel()
     {
 		LevelNo.text = string.Empty + gameObject.name;
-		int num = int.Parse(gameObject.name);
-		int num2 = LevelManger.ins.Stars[num - 1];
-		Unlock = LevelManger.ins.Levels[num - 1];
+		int levelNumber = int.Parse(gameObject.name);
+		int starCount = LevelManger.ins.Stars[levelNumber - 1];
+		Unlock = LevelManger.ins.Levels[levelNumber - 1];
 		if (Unlock)
 		{
 			LockIcon.SetActive(false);
 			btn.interactable = true;
 			LevelNo.gameObject.SetActive(true);
 		}
-		if (LevelManger.ins.currentLevel == num)
+		if (LevelManger.ins.currentLevel == levelNumber)
 		{
 			CurrentLevel.SetActive(true);
 		}
-		if (LevelManger.ins.currentLevel != num)
+		if (LevelManger.ins.currentLevel != levelNumber)
 		{
-			for (int i = 0; i < num2; i++)
+			for (int i = 0; i < starCount; i++)
 			{
 				Stars[i].SetActive(true);
 			}
