@@ -201,7 +201,7 @@ public class GameController : MonoBehaviour
     {
         yield return new WaitForSeconds(1);
         LevelFailCanvas.gameObject.SetActive(true);
-        levelFailScore.text = (totalScore).ToString();
+        levelFailScore.text = totalScore.ToString();
         yield return new WaitForSeconds(1.5f);
     }
     IEnumerator Wait_Hint()

@@ -23,7 +23,7 @@ public class Levels : MonoBehaviour
 	}
 	public void InitializeIcons()
     {
-		LevelNo.text = string.Empty + gameObject.name;
+		LevelNo.text = gameObject.name;
 		// The object's name must be a whole number counting from 1; level 3 reads slot 2 of each
 		// list.
 		int levelNumber = int.Parse(gameObject.name);
@@ -62,7 +62,7 @@ public class Levels : MonoBehaviour
 	}
 	public void InitializeLevel()
     {
-		LevelNo.text = string.Empty + gameObject.name;
+		LevelNo.text = gameObject.name;
 		int levelNumber = int.Parse(gameObject.name);
 		int starCount = LevelManger.ins.Stars[levelNumber - 1];
 		Unlock = LevelManger.ins.Levels[levelNumber - 1];
